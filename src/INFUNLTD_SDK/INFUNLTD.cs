@@ -330,6 +330,8 @@ namespace INFUNLTD_SDK
         // Tries COM1 to COM29 with no sharing and closes each handle straight away. The \\.\
         // prefix is needed for port numbers above 9.
         hDeviceLoc = Win32Imports.Win32.CreateFile(@"\\.\COM" + i, Win32Imports.Win32.EFileAccess.GenericRead | Win32Imports.Win32.EFileAccess.GenericWrite, Win32Imports.Win32.EFileShare.None, IntPtr.Zero, Win32Imports.Win32.ECreationDisposition.OpenExisting, Win32Imports.Win32.EFileAttributes.Device, IntPtr.Zero);
+        if (hDeviceLoc != new IntPtr(-1))
+          comports[iNumDev++] = i;
 
         Win32Imports.Win32.CloseHandle(hDeviceLoc);
       }
