@@ -67,8 +67,8 @@ namespace SimEditor
 			byte[] NameEncoded = ASCIIEncoding.GetBytes(Name);
 
 			// Every record is name bytes followed by a 14-byte tail: length byte, TON/NPI byte,
-			// then 12 bytes of packed digits. For a 30-byte record the name takes bytes 0..29 and
-			// the tail starts at byte 30.
+			// then 12 bytes of packed digits. For a 30-byte record the name takes bytes 0..15 and
+			// the tail starts at byte 16.
 			LenName = (int)SIMControl.ADNRecordLength - 14;
 			LenRecord = (int)SIMControl.ADNRecordLength;
 			
@@ -128,14 +128,14 @@ namespace SimEditor
 			// A first byte of 0x00 leaves Name and PhoneNo unset.
 			if (EncodedADN[0] == 0x00) // first byte in 'record'
 				return;
-			// A first byte of 0xFF means the name is blank. Here the length is taken from byte 14,
-			// as if the name field were 14 bytes long, whatever the record length is.
+			// A first byte of 0xFF means the name is blank. The length byte still follows the whole
+			// name field, at the record length less 14, and 0xFF there means the record is empty.
 			if (EncodedADN[0] == (byte)0xFF)
 			{
 				LenRecord = EncodedADN.Length;
-				LenName = 14;
-				LenNumber = EncodedADN[14];
-				if (EncodedADN[14] == (byte)0xFF)
+				LenName = LenRecord - 14;
+				LenNumber = EncodedADN[LenName];
+				if (EncodedADN[LenName] == (byte)0xFF)
 					return;
 			}
 			else
@@ -212,9 +212,9 @@ namespace SimEditor
         #region ToStringArray
         public String[] ToStringArray()
 		{
-			// A record with 0xFF at both byte 0 and byte 14 counts as deleted or empty. This is
-			// the same test used in IsEmpty.
-			if (EncodedADN[0] == (byte)0xFF && EncodedADN[14] == (byte)0xFF)
+			// A record with 0xFF at both byte 0 and its length byte (the record length less 14)
+			// counts as deleted or empty. This is the same test used in IsEmpty.
+			if (EncodedADN[0] == (byte)0xFF && EncodedADN[EncodedADN.Length - 14] == (byte)0xFF)
 				return null;
 
             if (Name == null || Name == "") return null;
@@ -227,7 +227,7 @@ namespace SimEditor
         #region ToCommaString
         public String ToCommaString()
         {
-            if (EncodedADN[0] == (byte)0xFF && EncodedADN[14] == (byte)0xFF)
+            if (EncodedADN[0] == (byte)0xFF && EncodedADN[EncodedADN.Length - 14] == (byte)0xFF)
 				return null;
 			
 			return "\"" + Name + "\",\"" + PhoneNo + "\"";
@@ -239,12 +239,12 @@ namespace SimEditor
             if (commastring == null || commastring == "") return -1;
             try
             {
-                // The line is split only at the first comma, so the number part keeps any further
-                // commas. Substring removes one quote character from each end. A line with no
-                // comma goes to the catch block, which returns -2.
-                string[] elements = commastring.Split(new Char[] {','}, 2);
-                Name = elements[0].Substring(1, elements[0].Length - 2);
-                PhoneNo = elements[1].Substring(1, elements[1].Length - 2);
+                // The line is split only at the first "," between the two quoted fields, so a comma
+                // in the name stays in the name. Substring removes the quote character left at each
+                // end. A line with no "," goes to the catch block, which returns -2.
+                string[] elements = commastring.Split(new string[] {"\",\""}, 2, StringSplitOptions.None);
+                Name = elements[0].Substring(1);
+                PhoneNo = elements[1].Substring(0, elements[1].Length - 1);
                 EncodeADN();
             }
             catch (Exception exc)
@@ -274,7 +274,7 @@ namespace SimEditor
         public bool IsEmpty()
         {
             if (EncodedADN == null) return true;
-            if (EncodedADN[0] == (byte)0xFF && EncodedADN[14] == (byte)0xFF)
+            if (EncodedADN[0] == (byte)0xFF && EncodedADN[EncodedADN.Length - 14] == (byte)0xFF)
                 return true;
             return false;
         }

@@ -68,6 +68,14 @@ namespace SimEditor.Tests
 			Assert.True(decoded.IsEmpty());
 			Assert.Equal(Blank(), decoded.EncodeADN());
 			Assert.Null(decoded.ToCommaString());
+
+			// A nameless record keeps its number when the name field is longer than 14 bytes.
+			SIMControl.ADNRecordLength = 30;
+			ADN nameless = new ADN(new ADN("0301", "").EncodeADN());
+			Assert.Equal("0301", nameless.PhoneNo);
+			Assert.False(nameless.IsEmpty());
+			Assert.NotNull(nameless.ToStringArray());
+			Assert.Equal("\"N/A\",\"0301\"", nameless.ToCommaString());
 		}
 
 		[Fact]
@@ -78,6 +86,9 @@ namespace SimEditor.Tests
 			ADN imported = new ADN(Blank());
 			Assert.Equal(0, imported.FromCommaString(line));
 			Assert.Equal(new ADN("+4917612345", "Zed").EncodeADN(), imported.EncodeADN());
+			Assert.Equal(0, imported.FromCommaString(new ADN("0301", "Smith, J").ToCommaString()));
+			Assert.Equal("Smith, J", imported.Name);
+			Assert.Equal("0301", imported.PhoneNo);
 			Assert.Equal(-1, imported.FromCommaString(""));
 		}
 
