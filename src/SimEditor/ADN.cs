@@ -69,8 +69,8 @@ namespace SimEditor
 			// Every record is name bytes followed by a 14-byte tail: length byte, TON/NPI byte,
 			// then 12 bytes of packed digits. For a 30-byte record the name takes bytes 0..15 and
 			// the tail starts at byte 16.
-			LenName = (int)SIMControl.ADNRecordLength - 14;
-			LenRecord = (int)SIMControl.ADNRecordLength;
+			LenName = SIMControl.ADNRecordLength - 14;
+			LenRecord = SIMControl.ADNRecordLength;
 			
 			EncodedADN = new byte[LenRecord];
 
@@ -79,9 +79,9 @@ namespace SimEditor
 			for (int i = 0; i < LenName; i++)
 			{
 				if (i >= NameEncoded.Length)
-					EncodedADN[i] = (byte) 0xFF;
+					EncodedADN[i] = 0xFF;
 				else
-					EncodedADN[i] = (byte)SMS.convertByte2Gsm(NameEncoded[i]);
+					EncodedADN[i] = SMS.convertByte2Gsm(NameEncoded[i]);
 			}
 			byte[] sourceNumber = null;
         	// EncodedADN[LenName] = (byte Length of BCD Number)
@@ -92,12 +92,12 @@ namespace SimEditor
 				// 0x91 marks an international number, and the leading '+' is not stored as a
 				// digit. 0x81 is used for every other number.
 				EncodedADN[LenName + 1] = 0x91;
-				sourceNumber = sourceNumber = ASCIIEncoding.GetBytes(PhoneNo.Substring(1));
+				sourceNumber = ASCIIEncoding.GetBytes(PhoneNo.Substring(1));
 			}
 			else
 			{
 				EncodedADN[LenName + 1] = 0x81;
-				sourceNumber = sourceNumber = ASCIIEncoding.GetBytes(PhoneNo);
+				sourceNumber = ASCIIEncoding.GetBytes(PhoneNo);
 			}
 			
 			// Two digits go into each packed byte, rounded up. For example, 11 digits need 6
@@ -113,7 +113,7 @@ namespace SimEditor
 			EncodedADN[LenName] = (byte)(LenNumber+1);			
 			//  EncodedADN[LenName+2..LenName+13] = (byte[] DiallingNumber)
 			for(int i = 0; i < 12; i++)
-				EncodedADN[i + LenName + 2] = (byte)0xFF;
+				EncodedADN[i + LenName + 2] = 0xFF;
 
 			Buffer.BlockCopy(destNumber, 0, EncodedADN, LenName + 2, destNumber.Length);
 			
@@ -130,12 +130,12 @@ namespace SimEditor
 				return;
 			// A first byte of 0xFF means the name is blank. The length byte still follows the whole
 			// name field, at the record length less 14, and 0xFF there means the record is empty.
-			if (EncodedADN[0] == (byte)0xFF)
+			if (EncodedADN[0] == 0xFF)
 			{
 				LenRecord = EncodedADN.Length;
 				LenName = LenRecord - 14;
 				LenNumber = EncodedADN[LenName];
-				if (EncodedADN[LenName] == (byte)0xFF)
+				if (EncodedADN[LenName] == 0xFF)
 					return;
 			}
 			else
@@ -150,7 +150,7 @@ namespace SimEditor
 
 			for (i = 0; i < LenName; i++)
 			{
-				if (EncodedADN[i] == (byte)0xFF)
+				if (EncodedADN[i] == 0xFF)
 				{
 					break;
 				}
@@ -186,7 +186,7 @@ namespace SimEditor
 				byte[] sourceNumber = new byte[3];
 				// A length of 0 or 0xFF means there is no number, so PhoneNo becomes an empty
 				// string.
-				if (LenNumber > 0 && LenNumber != (byte)0xFF)
+				if (LenNumber > 0 && LenNumber != 0xFF)
 				{
 					destNumber = new byte[LenNumber - 1];
 					sourceNumber = new byte[(LenNumber - 1) * 2];
@@ -214,7 +214,7 @@ namespace SimEditor
 		{
 			// A record with 0xFF at both byte 0 and its length byte (the record length less 14)
 			// counts as deleted or empty. This is the same test used in IsEmpty.
-			if (EncodedADN[0] == (byte)0xFF && EncodedADN[EncodedADN.Length - 14] == (byte)0xFF)
+			if (EncodedADN[0] == 0xFF && EncodedADN[EncodedADN.Length - 14] == 0xFF)
 				return null;
 
             if (Name == null || Name == "") return null;
@@ -227,7 +227,7 @@ namespace SimEditor
         #region ToCommaString
         public String ToCommaString()
         {
-            if (EncodedADN[0] == (byte)0xFF && EncodedADN[EncodedADN.Length - 14] == (byte)0xFF)
+            if (EncodedADN[0] == 0xFF && EncodedADN[EncodedADN.Length - 14] == 0xFF)
 				return null;
 			
 			return "\"" + Name + "\",\"" + PhoneNo + "\"";
@@ -260,10 +260,10 @@ namespace SimEditor
         public void Delete()
         {
 			// A deleted record is all 0xFF bytes, which makes IsEmpty true.
-			EncodedADN = new byte[(int)SIMControl.ADNRecordLength];
+			EncodedADN = new byte[SIMControl.ADNRecordLength];
             
 			for (int i = 0; i < EncodedADN.Length; i++)
-				EncodedADN[i] = (byte)0xFF;
+				EncodedADN[i] = 0xFF;
 
             PhoneNo = null;
             Name = null;
@@ -274,7 +274,7 @@ namespace SimEditor
         public bool IsEmpty()
         {
             if (EncodedADN == null) return true;
-            if (EncodedADN[0] == (byte)0xFF && EncodedADN[EncodedADN.Length - 14] == (byte)0xFF)
+            if (EncodedADN[0] == 0xFF && EncodedADN[EncodedADN.Length - 14] == 0xFF)
                 return true;
             return false;
         }
