@@ -32,7 +32,7 @@ namespace SimEditor
         }
 
         #endregion
-        #region ICompare Members
+        #region IComparable Members
         public int CompareTo(object obj)
         {
             if (!(obj is ADN))
@@ -63,8 +63,8 @@ namespace SimEditor
 			int LenNumber=0;
 			int LenName=0;
 			
-			Encoding ASCIIEncoding = Encoding.Default;
-			byte[] NameEncoded = ASCIIEncoding.GetBytes(Name);
+			Encoding DefaultEncoding = Encoding.Default;
+			byte[] NameEncoded = DefaultEncoding.GetBytes(Name);
 
 			// Every record is name bytes followed by a 14-byte tail: length byte, TON/NPI byte,
 			// then 12 bytes of packed digits. For a 30-byte record the name takes bytes 0..15 and
@@ -92,12 +92,12 @@ namespace SimEditor
 				// 0x91 marks an international number, and the leading '+' is not stored as a
 				// digit. 0x81 is used for every other number.
 				EncodedADN[LenName + 1] = 0x91;
-				sourceNumber = ASCIIEncoding.GetBytes(PhoneNo.Substring(1));
+				sourceNumber = DefaultEncoding.GetBytes(PhoneNo.Substring(1));
 			}
 			else
 			{
 				EncodedADN[LenName + 1] = 0x81;
-				sourceNumber = ASCIIEncoding.GetBytes(PhoneNo);
+				sourceNumber = DefaultEncoding.GetBytes(PhoneNo);
 			}
 			
 			// Two digits go into each packed byte, rounded up. For example, 11 digits need 6
@@ -157,10 +157,10 @@ namespace SimEditor
 				bName[i] = SMS.convertGSM2byte(EncodedADN[i]);
 				bName1[i] = EncodedADN[i];
 			}
-			Encoding ASCIIEncoding= Encoding.Default;
+			Encoding DefaultEncoding= Encoding.Default;
 			// Substring keeps only the bytes read before the first 0xFF, so unused zero bytes are
 			// not included.
-			Name = ASCIIEncoding.GetString(bName).Substring(0,i);
+			Name = DefaultEncoding.GetString(bName).Substring(0,i);
 			if (Name == "") 
 				Name = "N/A";
 
