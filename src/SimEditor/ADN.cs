@@ -145,7 +145,6 @@ namespace SimEditor
 				LenNumber = EncodedADN[LenName];
 			}
 			byte[] bName = new byte[LenName];  
-			byte[] bName1 =new byte[LenName];   // Buffer to hold binary For raw Name string
 			int i;
 
 			for (i = 0; i < LenName; i++)
@@ -155,7 +154,6 @@ namespace SimEditor
 					break;
 				}
 				bName[i] = SMS.convertGSM2byte(EncodedADN[i]);
-				bName1[i] = EncodedADN[i];
 			}
 			Encoding DefaultEncoding= Encoding.Default;
 			// Substring keeps only the bytes read before the first 0xFF, so unused zero bytes are
@@ -173,11 +171,9 @@ namespace SimEditor
 				Buffer.BlockCopy(EncodedADN, LenName + 2, destNumber, 0, LenNumber - 1);
 			
 				SMS.Decode_BCD_to_ASCII(destNumber, sourceNumber);
-				string PhoneNo1 = "+" + Encoding.ASCII.GetString(sourceNumber);
-				char[] MyChar = new Char[] { '\0' };
 				// Trailing NUL characters are removed, because the decode buffer holds two
 				// characters for every packed byte.
-				PhoneNo = PhoneNo1.TrimEnd(MyChar);
+				PhoneNo = ("+" + Encoding.ASCII.GetString(sourceNumber)).TrimEnd('\0');
 				PhoneNoType = "International";
 			} 
 			else
@@ -194,9 +190,7 @@ namespace SimEditor
 				
 					SMS.Decode_BCD_to_ASCII(destNumber, sourceNumber);
 				}
-				string PhoneNo1 = Encoding.ASCII.GetString(sourceNumber);
-				char[] MyChar = new Char[] { '\0' };
-				PhoneNo = PhoneNo1.TrimEnd(MyChar);
+				PhoneNo = Encoding.ASCII.GetString(sourceNumber).TrimEnd('\0');
 				PhoneNoType = "National";
 			}
 		}
