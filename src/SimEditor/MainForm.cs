@@ -229,10 +229,10 @@ namespace SimEditor
 				case (int)INFUNLTD.ErrorCode.SDK_READ_ERROR:
 					message = "No SIM card answers. Is it in the reader?";
 					break;
-				case 0x9804:
+				case SIMControl.SW_CHV_FAILED:
 					message = "The PIN was not verified.";
 					break;
-				case 0x9840:
+				case SIMControl.SW_CHV_BLOCKED:
 					message = "The PIN is blocked.";
 					break;
 				default:

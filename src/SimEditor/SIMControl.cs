@@ -27,8 +27,8 @@ namespace SimEditor
 		private const int EF_ADN = 0x6F3A;
 
 		private const int SW_OK = 0x9000;
-		private const int SW_CHV_FAILED = 0x9804;
-		private const int SW_CHV_BLOCKED = 0x9840;
+		public const int SW_CHV_FAILED = 0x9804;
+		public const int SW_CHV_BLOCKED = 0x9840;
 
 		// How long the card may keep the next byte waiting, in milliseconds.
 		private const int Timeout = 500;

@@ -107,7 +107,7 @@ namespace SimEditor.Tests
 		[Fact]
 		public void ReadingStopsOnCancelOrWithNoCard()
 		{
-			Assert.Equal(0x9804, SIMWithPINs(new string[] { null }).InitializeSIM());
+			Assert.Equal(SIMControl.SW_CHV_FAILED, SIMWithPINs(new string[] { null }).InitializeSIM());
 			Environment.SetEnvironmentVariable("INFUNLTD_SIM", null);
 			Assert.Equal((int)INFUNLTD.ErrorCode.SDK_READ_ERROR, SIMWithPINs("1234").InitializeSIM());
 		}
